@@ -1,0 +1,47 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+[Serializable]
+public class QueueItem
+{
+    public string Name = string.Empty;
+    public float WaitTime;
+
+    private float internalCounter;
+
+    public IEnumerator Something()
+    {
+        while (internalCounter < WaitTime)
+        {
+            Debug.Log(Time.time);
+        }
+
+        yield return new WaitForSeconds(WaitTime);
+    }
+}
+
+public class QueueableTest : MonoBehaviour
+{
+    public QueueItem[] s_list;
+
+    public QueueableTest()
+    { }
+
+    public void Start()
+    {
+        StartCoroutine(DoStuff());
+    }
+
+    private IEnumerator DoStuff()
+    {
+        foreach (var item in s_list)
+        {
+            Debug.Log("Item: " + item.Name + " Started!");
+            Debug.Log(Time.time);
+            yield return StartCoroutine(item.Something());
+            Debug.Log("Item: " + item.Name + " Ended!");
+            Debug.Log(Time.time);
+        }
+    }
+}

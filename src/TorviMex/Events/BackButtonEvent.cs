@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace TorviMex.Events
+{
+    public class BackButtonEvent : UIEvent
+    {
+        public BackButtonEvent()
+        { }
+    }
+}

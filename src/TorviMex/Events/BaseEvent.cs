@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace TorviMex.Events
+{
+    public class BaseEvent
+    {
+        public BaseEvent()
+        {
+
+        }
+    }
+}

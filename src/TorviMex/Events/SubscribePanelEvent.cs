@@ -1,0 +1,25 @@
+using UnityEngine;
+using TorviMex.UI;
+
+namespace TorviMex.Events
+{
+    public class SubscribePanelEvent : UIEvent
+    {
+        private BasePanel panel;
+
+        public BasePanel Panel
+        {
+            set
+            {
+                panel = value;
+            }
+
+            get
+            {
+                return panel;
+            }
+        }
+        public SubscribePanelEvent() 
+        {  }
+    }
+}

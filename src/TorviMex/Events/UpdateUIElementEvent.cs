@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace TorviMex.Events
+{
+    public class UpdateUIElementEvent : UIEvent
+    {
+        public UpdateUIElementEvent() { }
+    }
+}
