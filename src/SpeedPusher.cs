@@ -1,6 +1,5 @@
 using UnityEngine;
 using RacingGameKit;
-using RacingGameKit.SmartPath;
 
 public class SpeedPusher : MonoBehaviour {
 

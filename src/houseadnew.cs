@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System;
 using System.IO.Compression;
 using UnityEngine.UI;
-using JsonFx.Json;
 
 [AddComponentMenu("NGUI/Interaction/Button")]
 public class houseadnew : MonoBehaviour

@@ -7,7 +7,6 @@ using System.Xml;
 using System.Net.Mail;
 using System.Security.Cryptography.X509Certificates;
 using UnityEngine.UI;
-using JsonFx.Json;
 
 public class vg_interstitial : MonoBehaviour {
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using WelbeVel.UI;
 
 namespace VELVADOR.NFS
 {

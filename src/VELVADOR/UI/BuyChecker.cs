@@ -1,6 +1,5 @@
 using UnityEngine;
 using WelbeVel.Events;
-using TorviMex.Managers.Input;
 using System.Collections.Generic;
 using TorviMex.Racing;
 

@@ -1,9 +1,5 @@
 using UnityEngine;
 
-using TorviMex.Managers;
-using TorviMex.Managers.Input;
-using TorviMex.Managers.Prefabs;
-using TorviMex.Managers.Audio;
 
 using WelbeVel.Events;
 using WelbeVel.UI;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using TorviMex.Core;
 using WelbeVel.Events;
 
 namespace WelbeVel.UI
@@ -95,6 +96,10 @@ namespace WelbeVel.UI
         {
             isEnabled = state;
             isVisable = state;
+        }
+
+        public virtual void UpdatePanel()
+        {
         }
 
         public void SwitchState()

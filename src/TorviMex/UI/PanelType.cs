@@ -1,0 +1,9 @@
+namespace TorviMex.UI
+{
+    public enum PanelType
+    {
+        None,
+        Main,
+        Settings
+    }
+}

@@ -1,0 +1,7 @@
+namespace WelbeVel.Events
+{
+    public class CustomActionEvent : UIEvent
+    {
+        public MetaData[] Parameters { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace WelbeVel.Events
+{
+    public class NotificationEvent : UIEvent
+    {
+    }
+}

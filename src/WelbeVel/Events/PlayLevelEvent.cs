@@ -1,0 +1,8 @@
+using TorviMex.Events;
+
+namespace WelbeVel.Events
+{
+    public class PlayLevelEvent : BaseEvent
+    {
+    }
+}

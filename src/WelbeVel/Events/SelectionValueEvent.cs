@@ -1,0 +1,7 @@
+namespace WelbeVel.Events
+{
+    public class SelectionValueEvent : UIEvent
+    {
+        public MetaData[] Parameters { get; set; }
+    }
+}

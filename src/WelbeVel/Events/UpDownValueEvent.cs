@@ -1,0 +1,7 @@
+namespace WelbeVel.Events
+{
+    public class UpDownValueEvent : UIEvent
+    {
+        public float NewValue { get; set; }
+    }
+}

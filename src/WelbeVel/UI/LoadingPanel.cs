@@ -1,0 +1,6 @@
+namespace WelbeVel.UI
+{
+    public class LoadingPanel : BasePanel
+    {
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one static world, as Unity's player is: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// Each test starts a new run: fresh PlayerPrefs in a file of its own, no objects, time 0.
+    /// </summary>
+    public abstract class GameTest
+    {
+        protected GameTest()
+        {
+            Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json"));
+            Host.Reset();
+            Example.Scenes.Register();
+        }
+
+        // A new run of the program on the same PlayerPrefs file.
+        protected static void Restart()
+        {
+            PlayerPrefs.Save();
+            Host.Reset();
+        }
+    }
+}
