@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Http;
 using UnityEngine;
 using Xunit;
 
@@ -16,6 +18,8 @@ namespace Tests
         protected GameTest()
         {
             Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json"));
+            // The ad hosts the scripts name are not called: nothing answers on this port.
+            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9");
             Host.Reset();
             Example.Scenes.Register();
         }

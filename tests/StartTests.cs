@@ -1,0 +1,29 @@
+using Example;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class StartTests : GameTest
+    {
+        [Fact]
+        public void PlayLoadsTheRaceAndContinueReturnsToTheMenu()
+        {
+            Host.LoadScene(Scenes.MenuSceneName);
+            Host.Step();
+            Commands.Run("click Play");
+            Assert.True(GameObject.Find("LoadingContainer").activeInHierarchy);
+            Assert.Null(GameObject.Find("StoreContainer"));
+
+            Commands.Run("wait 2.5");
+            Assert.Equal("Race", Host.SceneName);
+            Assert.Equal("2", GameObject.Find("CountDown").GetComponent<UnityEngine.UI.Text>().text);
+
+            Commands.Run("call _RaceManager Race_Manager.SetRaceFinished");
+            Commands.Run("wait 1");
+            Commands.Run("click Continue");
+            Assert.Equal(Scenes.MenuSceneName, Host.SceneName);
+            Assert.Equal(1f, Time.timeScale);
+        }
+    }
+}
