@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using TorviMex.Events;
 using TorviMex.Racing;
+using TorviMex.UI.Test;
 using UnityEngine;
 using UnityEngine.UI;
 using WelbeVel.Events;
@@ -143,10 +144,13 @@ namespace Example
 
         // A typed value from its text: numbers, true/false, enum names, Vector3 as x,y,z, an
         // object's name for a component of it, and event parameters as a comma-separated list
-        // (the name of a car in the RaceGameDatabase gives that car's CarConfig).
+        // (the name of a car in the RaceGameDatabase gives that car's CarConfig), and for a callback
+        // one that logs the text (with the state, for an animation's observer).
         private static object Convert(string s, Type type)
         {
             if (type == typeof(string)) return s;
+            if (type == typeof(Action)) return (Action)(() => Debug.Log(s));
+            if (type == typeof(ActionWithState)) return (ActionWithState)(state => Debug.Log(s + ": " + state));
             if (type.IsEnum) return Enum.Parse(type, s);
             if (type == typeof(Vector3))
             {

@@ -21,6 +21,7 @@ namespace Example
             settings.PanelType = PanelType.Settings;
             settings.UseTransition = true;
             settings.PanelContainer = Child("SettingsContainer", settings.gameObject);
+            settings.PanelContainer.AddComponent<RectTransform>();
             Text("SettingsTitle", settings.PanelContainer, "Settings");
             Image("SettingsBackground", settings.PanelContainer);
 

@@ -15,9 +15,9 @@ public class QueueItem
         while (internalCounter < WaitTime)
         {
             Debug.Log(Time.time);
+            internalCounter += Time.deltaTime;
+            yield return null;
         }
-
-        yield return new WaitForSeconds(WaitTime);
     }
 }
 

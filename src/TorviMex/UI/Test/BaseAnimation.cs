@@ -26,8 +26,8 @@ namespace TorviMex.UI.Test
 
         private void CalculateProgress()
         {
-            progressOfAnimation = Mathf.Round((100 * internalCounter) / (totalAnimationTime + animationStarted)) / 100;
-            progressOfAnimationInPercentage = (int)Mathf.Round((100 * internalCounter) / (totalAnimationTime + animationStarted));
+            progressOfAnimation = Mathf.Round((100 * (internalCounter - animationStarted)) / totalAnimationTime) / 100;
+            progressOfAnimationInPercentage = (int)Mathf.Round((100 * (internalCounter - animationStarted)) / totalAnimationTime);
         }
 
         private void Clear()
@@ -53,6 +53,8 @@ namespace TorviMex.UI.Test
             {
                 yield return StartCoroutine(AnimateOut(onStart, onCompleted, onUpdate));
             }
+
+            if (loopAnimation) StartAnimation(totalAnimationTime, true, pingPongAnimation, onStart, onCompleted, onUpdate);
         }
 
         private IEnumerator AnimateIn(Action onStart = null, Action onCompleted = null, Action onUpdate = null)
@@ -142,6 +144,8 @@ namespace TorviMex.UI.Test
             {
                 yield return StartCoroutine(AnimateOut(onStateChanged));
             }
+
+            if (loopAnimation) StartAnimation(totalAnimationTime, true, pingPongAnimation, onStateChanged);
         }
 
         private IEnumerator AnimateIn(ActionWithState onStateChanged = null)
