@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Reflection.Emit;
 
 namespace UnityEngine
 {
@@ -109,9 +110,19 @@ namespace UnityEngine
                     {
                         if (!field.IsLiteral && !field.IsInitOnly) field.SetValue(null, null);
                     }
-                    if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+                    if (type.TypeInitializer != null) Rerun(type.TypeInitializer);
                 }
             }
+        }
+
+        // ConstructorInfo.Invoke does not run a type initializer again: call it from IL.
+        private static void Rerun(ConstructorInfo initializer)
+        {
+            DynamicMethod method = new DynamicMethod("Rerun", null, Type.EmptyTypes, initializer.Module, true);
+            ILGenerator il = method.GetILGenerator();
+            il.Emit(OpCodes.Call, initializer);
+            il.Emit(OpCodes.Ret);
+            method.Invoke(null, null);
         }
 
         public static void Run(float seconds)
@@ -150,7 +161,8 @@ namespace UnityEngine
             coroutines.RemoveAll(c => c.done);
             foreach (var invoke in invokes.ToArray())
             {
-                if (invoke.Value.Value > time) continue;
+                // Frames of 0.02f add up a hair short of the delay: an Invoke due this frame runs now.
+                if (invoke.Value.Value > time + 1e-4) continue;
                 invokes.Remove(invoke);
                 if (invoke.Key != null) Call(invoke.Key, invoke.Value.Key);
             }
