@@ -24,6 +24,9 @@ namespace UnityEngine
         // Game time advances by this much each frame (times Time.timeScale).
         public const float FrameTime = 0.02f;
 
+        // Frames of 0.02f add up a hair short of a delay: what is due within this is due now.
+        private const double Due = 1e-4;
+
         private static readonly List<GameObject> objects = new List<GameObject>();
         private static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -161,8 +164,7 @@ namespace UnityEngine
             coroutines.RemoveAll(c => c.done);
             foreach (var invoke in invokes.ToArray())
             {
-                // Frames of 0.02f add up a hair short of the delay: an Invoke due this frame runs now.
-                if (invoke.Value.Value > time + 1e-4) continue;
+                if (invoke.Value.Value > time + Due) continue;
                 invokes.Remove(invoke);
                 if (invoke.Key != null) Call(invoke.Key, invoke.Value.Key);
             }
@@ -258,7 +260,7 @@ namespace UnityEngine
         private static bool Ready(Coroutine c)
         {
             if (c.nested != null) return c.nested.done;
-            return FrameCount >= c.resumeFrame && time >= c.wakeTime;
+            return FrameCount >= c.resumeFrame && time + Due >= c.wakeTime;
         }
 
         // Runs a coroutine to its next yield and records what it waits for.
