@@ -15,11 +15,14 @@ namespace Tests
     /// </summary>
     public abstract class GameTest
     {
+        // The ad server stand-in, started once: the ad hosts the scripts name are reached through it.
+        protected static readonly AdServer Ads = new AdServer(0);
+
         protected GameTest()
         {
             Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json"));
-            // The ad hosts the scripts name are not called: nothing answers on this port.
-            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9");
+            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + Ads.Port);
+            Ads.Log.Clear();
             Host.Reset();
             Example.Scenes.Register();
         }

@@ -63,7 +63,8 @@ public class AdmobAd
 
     public static AdmobAd Instance()
     {
-        if (instance == null) instance = new AdmobAd();
+        // The agent is kept across scene loads: without it, this is a new run with nothing loaded.
+        if (instance == null || instance.agent == null) instance = new AdmobAd();
         if (instance.agent == null)
         {
             GameObject go = new GameObject("AdmobAdAgent");

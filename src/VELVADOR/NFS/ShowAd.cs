@@ -42,7 +42,7 @@ namespace VELVADOR.NFS{
 		public void ShowAdMethod(){
 
 			Debug.Log ("Show AD!");
-			if (isEnabled) {
+			if (isEnabled && database.AdsEnabled) {
 				AdmobAd.Instance ().ShowInterstitialAd ();
 				// Clearing the flag lets PreloadAdmob fetch the next interstitial. Later calls
 				// show nothing until SwitchState(true).

@@ -1,0 +1,155 @@
+using System;
+using System.IO;
+using System.Linq;
+using Example;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class AdTests : GameTest
+    {
+        private readonly StringWriter output = new StringWriter();
+
+        public AdTests()
+        {
+            Console.SetOut(output);
+        }
+
+        private static void StartMenu()
+        {
+            Host.LoadScene(Scenes.MenuSceneName);
+            Host.Step();
+        }
+
+        private int InterstitialsShown()
+        {
+            return output.ToString().Split("AdMob: interstitial shown").Length - 1;
+        }
+
+        private static int Pings(string kind)
+        {
+            return Ads.Log.Count(l => l.StartsWith(kind));
+        }
+
+        // Job 1: the Ads object outlives the menu; the summary after the race shows the interstitial.
+        [Fact]
+        public void TheSummaryAfterARaceShowsAnInterstitial()
+        {
+            StartMenu();
+            Commands.Run("click Play");
+            Commands.Run("wait 2.5");
+            Commands.Run("call _RaceManager Race_Manager.SetRaceFinished");
+            Commands.Run("wait 1");
+            Assert.True(GameObject.Find("Result").activeInHierarchy);
+            Assert.Equal(1, InterstitialsShown());
+        }
+
+        [Fact]
+        public void AfterAPurchaseNoInterstitialIsShown()
+        {
+            StartMenu();
+            Commands.Run("call Ads ShowAd.ShowAdMethod");
+            Commands.Run("wait 0.1");
+            Unibiller.CompletePurchase("money_small");
+            Commands.Run("call Ads ShowAd.ShowAdMethod");
+            Assert.Equal(0, InterstitialsShown());
+        }
+
+        // Job 2
+        [Fact]
+        public void CrossPromoShowsItsBannerAndClickOpensTheLink()
+        {
+            StartMenu();
+            Commands.Run("wait 0.1");
+            GameObject promo = GameObject.Find("CrossPromo");
+            RawImage image = promo.GetComponent<RawImage>();
+            Assert.True(image.enabled);
+            Assert.Equal(300, image.texture.width);
+            Assert.Equal(new Vector2(150, 125), image.rectTransform.sizeDelta);
+            Assert.Same(image.texture, promo.GetComponent<VELVADOR.NFS.CrossPromo>().tempmat.mainTexture);
+
+            Commands.Run("click CrossPromo");
+            Assert.Contains("OpenURL: http://store.example/apps/com.example.rally", output.ToString());
+        }
+
+        // Job 3
+        [Fact]
+        public void HouseAdShowsItsBannerAndClickOpensTheLink()
+        {
+            StartMenu();
+            Commands.Run("wait 0.1");
+            GameObject ad = GameObject.Find("HouseAd");
+            Texture texture = ad.GetComponent<RawImage>().texture;
+            Assert.Equal(250, texture.height);
+            Assert.Same(texture, ad.GetComponent<houseadnew>().tempmat.mainTexture);
+
+            Commands.Run("click HouseAd");
+            Assert.Contains("OpenURL: http://store.example/apps/com.example.drift", output.ToString());
+        }
+
+        // Job 4: the first run checks the install; the next shows the interstitial until clicked.
+        [Fact]
+        public void InterstitialShowsOnTheSecondRunAndClickOpensTheLink()
+        {
+            StartMenu();
+            Commands.Run("wait 0.2");
+            Assert.Equal(1, Pings("install check"));
+            Assert.Null(GameObject.Find("Interstitial"));
+
+            Restart();
+            StartMenu();
+            Commands.Run("wait 0.1");
+            Assert.True(GameObject.Find("InterstitialCanvas").activeInHierarchy);
+            Assert.Equal(300, GameObject.Find("InterstitialImage").GetComponent<Image>().sprite.texture.width);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Equal(1, Pings("impression"));
+            int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            Assert.InRange(PlayerPrefs.GetInt("vginstshowtimeout"), now + 30 * 60 - 5, now + 30 * 60);
+
+            Commands.Run("click InterstitialImage");
+            Commands.Run("wait 0.1");
+            Assert.Equal(1, Pings("click"));
+            Assert.Contains("OpenURL: http://store.example/apps/com.example.rally", output.ToString());
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Null(GameObject.Find("Interstitial"));
+        }
+
+        [Fact]
+        public void CloseHidesTheInterstitialWithoutAClick()
+        {
+            PlayerPrefs.SetInt("vginstsecondtime", 1);
+            StartMenu();
+            Commands.Run("wait 0.1");
+            Commands.Run("click InterstitialClose");
+            Commands.Run("wait 0.1");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Null(GameObject.Find("Interstitial"));
+            Assert.Equal(0, Pings("click"));
+        }
+
+        [Fact]
+        public void ASpotWithoutAnAdChecksTheInstallAndCloses()
+        {
+            PlayerPrefs.SetInt("vginstsecondtime", 1);
+            Host.LoadScene(Scenes.MenuSceneName);
+            GameObject.Find("Interstitial").GetComponent<vg_interstitial>().AdId = 2;
+            Commands.Run("wait 0.2");
+            Assert.Equal(1, Pings("install check"));
+            Assert.Equal(0, Pings("impression"));
+            Assert.Null(GameObject.Find("Interstitial"));
+        }
+
+        [Fact]
+        public void BeforeTheShowTimeoutNoInterstitialLoads()
+        {
+            PlayerPrefs.SetInt("vginstsecondtime", 1);
+            PlayerPrefs.SetInt("vginstshowtimeout", (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 60);
+            StartMenu();
+            Commands.Run("wait 0.2");
+            Assert.Equal(0, Pings("impression"));
+            Assert.Null(GameObject.Find("Interstitial"));
+        }
+    }
+}
