@@ -132,7 +132,8 @@ namespace Example
         {
             for (Type t = type; t != null; t = t.BaseType)
             {
-                foreach (MemberInfo m in t.GetMember(name, All)) yield return m;
+                // Static fields and properties too (counters kept in PlayerPrefs), not static methods.
+                foreach (MemberInfo m in t.GetMember(name, All | BindingFlags.Static)) if (!(m is MethodInfo mi && mi.IsStatic)) yield return m;
             }
         }
 
