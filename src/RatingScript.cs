@@ -110,7 +110,8 @@ public class RatingScript : MonoBehaviour {
 	
 	void Update () {
 
-		if (!IsEnabled) {
+		// A shown prompt that was answered is removed by DelayedAction, after its fade-out.
+		if (!IsEnabled && !isShowing) {
 			DestroyRate ();
 		}
 
