@@ -19,6 +19,7 @@ namespace Tests
             Assert.Equal("Race", Host.SceneName);
             Assert.Equal("2", GameObject.Find("CountDown").GetComponent<UnityEngine.UI.Text>().text);
 
+            Commands.Run("wait 2");
             Commands.Run("call _RaceManager Race_Manager.SetRaceFinished");
             Commands.Run("wait 1");
             Commands.Run("click Continue");
