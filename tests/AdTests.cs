@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Example;
 using UnityEngine;
@@ -10,22 +9,9 @@ namespace Tests
 {
     public class AdTests : GameTest
     {
-        private readonly StringWriter output = new StringWriter();
-
-        public AdTests()
-        {
-            Console.SetOut(output);
-        }
-
-        private static void StartMenu()
-        {
-            Host.LoadScene(Scenes.MenuSceneName);
-            Host.Step();
-        }
-
         private int InterstitialsShown()
         {
-            return output.ToString().Split("AdMob: interstitial shown").Length - 1;
+            return Output.ToString().Split("AdMob: interstitial shown").Length - 1;
         }
 
         private static int Pings(string kind)
@@ -37,7 +23,7 @@ namespace Tests
         [Fact]
         public void TheSummaryAfterARaceShowsAnInterstitial()
         {
-            StartMenu();
+            Start(Scenes.MenuSceneName);
             Commands.Run("click Play");
             Commands.Run("wait 2.5");
             Commands.Run("call _RaceManager Race_Manager.SetRaceFinished");
@@ -49,7 +35,7 @@ namespace Tests
         [Fact]
         public void AfterAPurchaseNoInterstitialIsShown()
         {
-            StartMenu();
+            Start(Scenes.MenuSceneName);
             Commands.Run("call Ads ShowAd.ShowAdMethod");
             Commands.Run("wait 0.1");
             Unibiller.CompletePurchase("money_small");
@@ -61,7 +47,7 @@ namespace Tests
         [Fact]
         public void CrossPromoShowsItsBannerAndClickOpensTheLink()
         {
-            StartMenu();
+            Start(Scenes.MenuSceneName);
             Commands.Run("wait 0.1");
             GameObject promo = GameObject.Find("CrossPromo");
             RawImage image = promo.GetComponent<RawImage>();
@@ -71,14 +57,14 @@ namespace Tests
             Assert.Same(image.texture, promo.GetComponent<VELVADOR.NFS.CrossPromo>().tempmat.mainTexture);
 
             Commands.Run("click CrossPromo");
-            Assert.Contains("OpenURL: http://store.example/apps/com.example.rally", output.ToString());
+            Assert.Contains("OpenURL: http://store.example/apps/com.example.rally", Output.ToString());
         }
 
         // Job 3
         [Fact]
         public void HouseAdShowsItsBannerAndClickOpensTheLink()
         {
-            StartMenu();
+            Start(Scenes.MenuSceneName);
             Commands.Run("wait 0.1");
             GameObject ad = GameObject.Find("HouseAd");
             Texture texture = ad.GetComponent<RawImage>().texture;
@@ -86,23 +72,23 @@ namespace Tests
             Assert.Same(texture, ad.GetComponent<houseadnew>().tempmat.mainTexture);
 
             Commands.Run("click HouseAd");
-            Assert.Contains("OpenURL: http://store.example/apps/com.example.drift", output.ToString());
+            Assert.Contains("OpenURL: http://store.example/apps/com.example.drift", Output.ToString());
         }
 
         // Job 4: the first run checks the install; the next shows the interstitial until clicked.
         [Fact]
         public void InterstitialShowsOnTheSecondRunAndClickOpensTheLink()
         {
-            StartMenu();
+            Start(Scenes.MenuSceneName);
             Commands.Run("wait 0.2");
             Assert.Equal(1, Pings("install check"));
             Assert.Null(GameObject.Find("Interstitial"));
 
             Restart();
-            StartMenu();
+            Start(Scenes.MenuSceneName);
             Commands.Run("wait 0.1");
             Assert.True(GameObject.Find("InterstitialCanvas").activeInHierarchy);
-            Assert.Equal(300, GameObject.Find("InterstitialImage").GetComponent<Image>().sprite.texture.width);
+            Assert.Equal(300, Get<Image>("InterstitialImage").sprite.texture.width);
             Assert.Equal(0f, Time.timeScale);
             Assert.Equal(1, Pings("impression"));
             int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
@@ -111,7 +97,7 @@ namespace Tests
             Commands.Run("click InterstitialImage");
             Commands.Run("wait 0.1");
             Assert.Equal(1, Pings("click"));
-            Assert.Contains("OpenURL: http://store.example/apps/com.example.rally", output.ToString());
+            Assert.Contains("OpenURL: http://store.example/apps/com.example.rally", Output.ToString());
             Assert.Equal(1f, Time.timeScale);
             Assert.Null(GameObject.Find("Interstitial"));
         }
@@ -120,7 +106,7 @@ namespace Tests
         public void CloseHidesTheInterstitialWithoutAClick()
         {
             PlayerPrefs.SetInt("vginstsecondtime", 1);
-            StartMenu();
+            Start(Scenes.MenuSceneName);
             Commands.Run("wait 0.1");
             Commands.Run("click InterstitialClose");
             Commands.Run("wait 0.1");
@@ -134,7 +120,7 @@ namespace Tests
         {
             PlayerPrefs.SetInt("vginstsecondtime", 1);
             Host.LoadScene(Scenes.MenuSceneName);
-            GameObject.Find("Interstitial").GetComponent<vg_interstitial>().AdId = 2;
+            Get<vg_interstitial>("Interstitial").AdId = 2;
             Commands.Run("wait 0.2");
             Assert.Equal(1, Pings("install check"));
             Assert.Equal(0, Pings("impression"));
@@ -146,7 +132,7 @@ namespace Tests
         {
             PlayerPrefs.SetInt("vginstsecondtime", 1);
             PlayerPrefs.SetInt("vginstshowtimeout", (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 60);
-            StartMenu();
+            Start(Scenes.MenuSceneName);
             Commands.Run("wait 0.2");
             Assert.Equal(0, Pings("impression"));
             Assert.Null(GameObject.Find("Interstitial"));

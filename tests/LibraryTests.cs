@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using Example;
 using TorviMex.UI;
@@ -26,21 +25,15 @@ namespace Tests
 
         public LibraryTests()
         {
-            Host.LoadScene(Scenes.TestSceneName);
-            Host.Step();
-            main = GameObject.Find("MainPanel").GetComponent<BasePanel>();
-            settings = GameObject.Find("SettingsPanel").GetComponent<BasePanel>();
-            anim = GameObject.Find("Scaler").GetComponent<BaseAnimation>();
+            Start(Scenes.TestSceneName);
+            main = Get<BasePanel>("MainPanel");
+            settings = Get<BasePanel>("SettingsPanel");
+            anim = Get<BaseAnimation>("Scaler");
         }
 
-        private static string[] Log(params string[] commands)
+        private string[] Log(params string[] commands)
         {
-            TextWriter console = Console.Out;
-            StringWriter log = new StringWriter();
-            Console.SetOut(log);
-            try { foreach (string c in commands) Commands.Run(c); }
-            finally { Console.SetOut(console); }
-            return log.ToString().Split('\n').Select(l => l.Trim()).ToArray();
+            return Run(commands).Split('\n').Select(l => l.Trim()).ToArray();
         }
 
         private const string ToSettings = "raise TorviMex.Events.SwitchPanelEvent Panel=SettingsPanel";
@@ -62,8 +55,8 @@ namespace Tests
         [Fact]
         public void TransitionFadesTheContainerTo0OnHideAnd04OnShowOverASecond()
         {
-            Text title = GameObject.Find("SettingsTitle").GetComponent<Text>();
-            Image background = GameObject.Find("SettingsBackground").GetComponent<Image>();
+            Text title = Get<Text>("SettingsTitle");
+            Image background = Get<Image>("SettingsBackground");
             Commands.Run("wait 1.5");
             Assert.InRange(title.color.a, 0.4f, 0.6f);
             Commands.Run("wait 0.6");
@@ -72,7 +65,7 @@ namespace Tests
             Commands.Run(ToSettings);
             Commands.Run("wait 1");
             Assert.Equal(0.4f, title.color.a, 3);
-            Assert.Equal(1f, GameObject.Find("TestText").GetComponent<Text>().color.a);
+            Assert.Equal(1f, Get<Text>("TestText").color.a);
         }
 
         [Fact]

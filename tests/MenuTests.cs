@@ -14,18 +14,6 @@ namespace Tests;
 
 public class MenuTests : GameTest
 {
-    internal static StringWriter Menu()
-    {
-        var output = new StringWriter();
-        Console.SetOut(output);
-        Host.LoadScene(Scenes.MenuSceneName);
-        Host.Step();
-        return output;
-    }
-
-    internal static void Run(params string[] lines) { foreach (string line in lines) Commands.Run(line); }
-    internal static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
-
     // What was raised. The bus outlives a run: equal delegates are added once.
     static readonly List<string> heard = new List<string>();
     static void Heard(CustomActionEvent e) => heard.Add(e.ID + ":" + string.Join(",", Array.ConvertAll(e.Parameters, p => p.Value)));
@@ -44,15 +32,15 @@ public class MenuTests : GameTest
     public void MenuShowsBottomBarAndPlayLoadsTheRaceBehindAnAd()
     {
         Listen();
-        var output = Menu();
+        Start(Scenes.MenuSceneName);
         Assert.Equal(new[] { "1:BottomBar" }, heard);
         Run("raise PlayLevelEvent");
-        Assert.Contains("StartLevelSound: Play", $"{output}");
+        Assert.Contains("StartLevelSound: Play", Output.ToString());
         Assert.NotNull(GameObject.Find("LoadingContainer"));
         Run("wait 0.9");
-        Assert.DoesNotContain("Show AD!", $"{output}");
+        Assert.DoesNotContain("Show AD!", Output.ToString());
         Run("wait 0.1");
-        Assert.Contains("Show AD!", $"{output}");
+        Assert.Contains("Show AD!", Output.ToString());
         Assert.Equal("Race", Host.SceneName);
     }
 
@@ -61,18 +49,18 @@ public class MenuTests : GameTest
     [InlineData("Race", true)]
     public void NoSceneNameOrNoShowAdShowsNoAd(string scene, bool noShowAd)
     {
-        var output = Menu();
+        Start(Scenes.MenuSceneName);
         ((RaceGameDatabase)Resources.Load("RaceGameDatabase")).RaceInformation.SceneName = scene;
         if (noShowAd) Get<MainMenu>("MainMenu").ShowAd = null;
         Run("click Play", "wait 2");
         Assert.Equal(scene == "", GameObject.Find("LoadingContainer") != null);
-        Assert.DoesNotContain("Show AD!", $"{output}");
+        Assert.DoesNotContain("Show AD!", Output.ToString());
     }
 
     [Fact]
     public void QuitSavesToDiskThenQuitsOneSecondLater()
     {
-        Menu();
+        Start(Scenes.MenuSceneName);
         Run("click Quit");
         string saved = File.ReadAllText(Environment.GetEnvironmentVariable("PLAYERPREFS_PATH"));
         foreach (string key in new[] { "Race_Level 2_Unlocked", "Car_Sport_Unlocked" }) Assert.Contains(key, saved);
@@ -103,7 +91,7 @@ public class MenuTests : GameTest
     [Fact]
     public void BuyCheckerNoticesACarItCannotAffordAndIgnoresOtherIds()
     {
-        Menu();
+        Start(Scenes.MenuSceneName);
         Listen();
         Run("raise SelectionValueEvent ID=1 Parameters=Sport", "raise CustomActionEvent ID=2 Parameters=Car", "raise CustomActionEvent ID=7 Parameters=Car");
         Assert.Equal(new[] { "2:Car", "notice 3", "4:Car,False", "7:Car" }, heard);
@@ -118,7 +106,7 @@ public class MenuTests : GameTest
     [InlineData(1000, 1, "Upgrade_Nitro", true)]
     public void BuyCheckerPricesEachTypeAgainstMoney(int money, int selector, string type, bool affordable)
     {
-        Menu();
+        Start(Scenes.MenuSceneName);
         Global.Money = money;
         Run("raise SelectionValueEvent ID=1 Parameters=Starter", "raise SelectionValueEvent ID=" + selector + " Parameters=Sport");
         Listen();
@@ -129,7 +117,7 @@ public class MenuTests : GameTest
     [Fact]
     public void HandlerFollowsTheLatestEventOfItsActionOnly()
     {
-        Menu();
+        Start(Scenes.MenuSceneName);
         var handler = Get<BaseEventHandler>("NotEnoughMoney");
         Run("raise NotificationEvent ID=3");
         Assert.True(handler.IsEnabled);
@@ -148,7 +136,7 @@ public class MenuTests : GameTest
     [InlineData(6, 3, "Increment Steps=1", 3)]
     public void StepperStepsWithinBoundsAndAnnouncesEachStep(int id, float start, string step, float value)
     {
-        Menu();
+        Start(Scenes.MenuSceneName);
         var stepper = Get<BaseUpDown>("UpgradeStepper");
         stepper.CurrentValue = start;
         Listen();

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using Example;
 using TorviMex.Racing;
 using UnityEngine;
@@ -11,30 +9,18 @@ namespace Tests
 {
     public class RaceTests : GameTest
     {
-        static RaceUI UI => GameObject.Find("_RaceManager").GetComponent<RaceUI>();
+        static RaceUI UI => Get<RaceUI>("_RaceManager");
         const string Hit = "call PlayerCar PlayerHealth.HitThePlayer", Finish = "call _RaceManager Race_Manager.SetRaceFinished";
         static string Text(string name) => GameObject.Find(name)?.GetComponent<Text>().text;
         static bool On(string name) => GameObject.Find(name) != null;
-        static float Fill(string name) => GameObject.Find(name).GetComponent<Image>().fillAmount;
+        static float Fill(string name) => Get<Image>(name).fillAmount;
         static RaceGameDatabase Db => (RaceGameDatabase)Resources.Load("RaceGameDatabase");
 
-        static void StartRace() { Host.LoadScene("Race"); Host.Step(); }
-
-        // Runs the lines as typed and returns what the program printed.
-        static string Run(params string[] lines)
-        {
-            var w = new StringWriter();
-            var o = Console.Out;
-            Console.SetOut(w);
-            try { foreach (string l in lines) Commands.Run(l); }
-            finally { Console.SetOut(o); }
-            return w.ToString();
-        }
 
         [Fact]
         public void CountdownTextShows321GoThenHides()
         {
-            StartRace();
+            Start("Race");
             foreach (string count in new[] { "3", "2", "1", "GO" })
             {
                 Run("wait 0.5");
@@ -65,7 +51,7 @@ namespace Tests
         [Fact]
         public void WrongWaySignFollowsTheWindowFlag()
         {
-            StartRace();
+            Start("Race");
             Run("set _RaceManager RaceUI.ShowWrongWayWindow true", "wait 0.02");
             Assert.True(On("WrongWay"));
             Run("set _RaceManager RaceUI.ShowWrongWayWindow false", "wait 0.02");
@@ -75,7 +61,7 @@ namespace Tests
         [Fact]
         public void HudShowsStandingSpeedAndTime()
         {
-            StartRace();
+            Start("Race");
             Assert.Equal("/4", Text("Standing"));
             Run("wait 65.5", "set PlayerCar Racer_Detail.RacerStanding 2", "set PlayerCar Rigidbody.velocity 10,0,0", "wait 0.04");
             Assert.Equal("2/4", Text("Standing"));
@@ -86,7 +72,7 @@ namespace Tests
         [Fact]
         public void SecondPlaceShowsSummaryPaysAndIsKept()
         {
-            StartRace();
+            Start("Race");
             string log = Run("wait 4", "set PlayerCar Racer_Detail.RacerStanding 2", Finish, "wait 0.38");
             Assert.Contains("Analytics: RaceWon", log);
             Assert.False(On("SummaryScreen"));
@@ -108,7 +94,7 @@ namespace Tests
         [InlineData(4, "Failed", 0, "", "RaceLost")]
         public void StandingDecidesResultStarsAndReward(int standing, string result, int stars, string reward, string report)
         {
-            StartRace();
+            Start("Race");
             string log = Run("wait 4", "set PlayerCar Racer_Detail.RacerStanding " + standing, Finish, "wait 0.4");
             Assert.Equal(new[] { result, reward }, new[] { Text("Result"), Text("Reward") });
             Assert.Equal(stars, Db.Levels[0].LevelProgress.Stars);
@@ -122,7 +108,7 @@ namespace Tests
         [Fact]
         public void FourHitsAfterSevenSecondsBustTheWinner()
         {
-            StartRace();
+            Start("Race");
             string log = Run("wait 7", "set PlayerCar Racer_Detail.RacerStanding 1", Hit, Hit, Hit, Hit, "wait 0.4");
             Assert.Equal("Busted", Text("Result"));
             Assert.Equal(0, Global.Money);
@@ -132,7 +118,7 @@ namespace Tests
         [Fact]
         public void DeathBeforeSevenSecondsIsIgnoredUntilTheNextHit()
         {
-            StartRace();
+            Start("Race");
             Run("wait 5", Hit, Hit, Hit, Hit, "wait 2");
             Assert.False(On("SummaryScreen"));
             Run(Hit, "wait 0.4");
@@ -142,11 +128,11 @@ namespace Tests
         [Fact]
         public void HitsTake25PlaySoundAndDieAtZero()
         {
-            StartRace();
+            Start("Race");
             int died = 0;
             PlayerHealth.OnPlayerDied += () => died++;
             string log = Run(Hit, Hit, Hit);
-            Assert.Equal(25, GameObject.Find("PlayerCar").GetComponent<PlayerHealth>().CurrentHealth);
+            Assert.Equal(25, Get<PlayerHealth>("PlayerCar").CurrentHealth);
             Assert.Contains("AudioSource PlayerCar: Play", log);
             Assert.Equal(0, died);
             Run(Hit);
@@ -168,14 +154,14 @@ namespace Tests
         [Fact]
         public void ControlsStartOnScreenAreRestoredAndWindowCloses()
         {
-            StartRace();
+            Start("Race");
             Assert.True(On("OnScreenControls"));
             Run("click TiltToSteer");
             Restart();
-            StartRace();
+            Start("Race");
             Assert.True(On("TiltToSteerControls"));
             Run("wait 1.9");
-            Animator animator = GameObject.Find("ControlsWindow").GetComponent<Animator>();
+            Animator animator = Get<Animator>("ControlsWindow");
             Assert.True(animator.GetBool("Show"));
             Run("wait 0.2");
             Assert.False(animator.GetBool("Show"));
@@ -191,14 +177,14 @@ namespace Tests
         [InlineData("TapToSteer", true, false)]
         public void ControlsButtonSwitchesObjectColourAndCar(string button, bool auto, bool accelerometer)
         {
-            StartRace();
+            Start("Race");
             Run("click TapToSteer", "click " + button);
             foreach (string b in new[] { "TiltToSteer", "TiltAndIcons", "OnScreen", "TapToSteer" })
             {
                 Assert.Equal(b == button, On(b + "Controls"));
-                Assert.Equal(b == button ? new Color(0f, 1f, 0f) : Color.white, GameObject.Find(b).GetComponent<Image>().color);
+                Assert.Equal(b == button ? new Color(0f, 1f, 0f) : Color.white, Get<Image>(b).color);
             }
-            PlayerController car = GameObject.Find("PlayerCar").GetComponent<PlayerController>();
+            PlayerController car = Get<PlayerController>("PlayerCar");
             Assert.Equal(new[] { auto, accelerometer }, new[] { car.AutoThrottle, car.AccelerometerForSteer });
         }
 
@@ -207,7 +193,7 @@ namespace Tests
         [InlineData("Continue", Scenes.MenuSceneName)]
         public void SummaryButtonsLoadTheirSceneAtNormalSpeed(string button, string scene)
         {
-            StartRace();
+            Start("Race");
             Run("wait 4", Finish, "wait 0.4");
             Time.timeScale = 0;
             Run("click " + button);

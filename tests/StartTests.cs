@@ -9,15 +9,14 @@ namespace Tests
         [Fact]
         public void PlayLoadsTheRaceAndContinueReturnsToTheMenu()
         {
-            Host.LoadScene(Scenes.MenuSceneName);
-            Host.Step();
+            Start(Scenes.MenuSceneName);
             Commands.Run("click Play");
             Assert.True(GameObject.Find("LoadingContainer").activeInHierarchy);
             Assert.Null(GameObject.Find("StoreContainer"));
 
             Commands.Run("wait 2.5");
             Assert.Equal("Race", Host.SceneName);
-            Assert.Equal("2", GameObject.Find("CountDown").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("2", Get<UnityEngine.UI.Text>("CountDown").text);
 
             Commands.Run("wait 2");
             Commands.Run("call _RaceManager Race_Manager.SetRaceFinished");

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using VELVADOR.NFS;
 using Xunit;
-using static Tests.MenuTests;
+using Example;
 
 namespace Tests;
 
@@ -15,11 +15,11 @@ public class StoreTests : GameTest
     [Fact]
     public void BuyWaitsForBillingAndOnlyAPaidOneGivesMoney()
     {
-        var output = Menu();
+        Start(Scenes.MenuSceneName);
         Get<Button>("Buy0").onClick.Invoke();
         Assert.False(Live("Buy0") || Live("Buy1"));
         Host.Step();
-        Assert.Contains("purchase of money_small not paid", $"{output}");
+        Assert.Contains("purchase of money_small not paid", Output.ToString());
         Assert.True(Live("Buy0") && Live("Buy1"));
         Assert.Equal(0, Global.Money);
         Run("click Buy1");
@@ -31,7 +31,7 @@ public class StoreTests : GameTest
     [Fact]
     public void StoreFindsItemsByIdAndFillsItsEntries()
     {
-        Menu();
+        Start(Scenes.MenuSceneName);
         var store = Get<Store>("Store");
         Assert.Equal(new object[] { "Truck of cash", "10000 $ to spend on cars", 50000 },
             new object[] { store.GetIAPName("money_big"), store.GetIAPDescription("money_small"), store.GetIAPAmount("money_big") });
@@ -47,10 +47,10 @@ public class StoreTests : GameTest
         Resources.Folder = copy;
         try
         {
-            var output = Menu();
+            Start(Scenes.MenuSceneName);
             Assert.Null(GameObject.Find("Store"));
             Run("click Buy0");
-            Assert.DoesNotContain("Unibill", $"{output}");
+            Assert.DoesNotContain("Unibill", Output.ToString());
         }
         finally { Resources.Folder = folder; }
     }
@@ -58,13 +58,14 @@ public class StoreTests : GameTest
     [Fact]
     public void RatingFadesInThenOkOpensTheStoreAndOptsOut()
     {
-        var output = Menu();
+        Start(Scenes.MenuSceneName);
+        string market = "OpenURL: market://details?id=" + Get<RatingScript>("RatingScript").BundleID;
         Run("set RatingScript RatingScript.LevelsPlayed 3", "call RatingScript RatingScript.CheckIfCanAskForRate", "wait 0.5");
         Assert.InRange(Get<CanvasGroup>("RatingScript").alpha, 0.4f, 0.6f);
         Run("click Oke");
-        Assert.Contains("Oke cannot be clicked", $"{output}");
+        Assert.Contains("Oke cannot be clicked", Output.ToString());
         Run("wait 0.6", "click Oke");
-        Assert.Contains("OpenURL: market://details?id=com.vg.carracingfever3d", $"{output}");
+        Assert.Contains(market, Output.ToString());
         Run("wait 1");
         Assert.Null(GameObject.Find("RatingScript"));
     }
@@ -75,7 +76,7 @@ public class StoreTests : GameTest
     [InlineData(0, 3, true)]
     public void RatingAsksAtAThresholdAndResetsIt(int levels, int sessions, bool asked)
     {
-        Menu();
+        Start(Scenes.MenuSceneName);
         RatingScript.LevelsPlayed = levels;
         RatingScript.SessionsStarted = sessions;
         Run("call RatingScript RatingScript.CheckIfCanAskForRate", "wait 1.1");
@@ -88,14 +89,14 @@ public class StoreTests : GameTest
     [InlineData("Never", false)]
     public void NotNowAndNeverFadeOutAndNeverRemovesThePrompt(string answer, bool kept)
     {
-        Menu();
+        Start(Scenes.MenuSceneName);
         RatingScript.SessionsStarted = 3;
         Run("call RatingScript RatingScript.CheckIfCanAskForRate", "wait 1.1", "click " + answer, "wait 0.2");
         Assert.InRange(Get<CanvasGroup>("RatingScript").alpha, 0.1f, 0.4f);
         Run("wait 1");
         Assert.Equal(kept, GameObject.Find("RatingScript") != null);
         Restart();
-        Menu();
+        Start(Scenes.MenuSceneName);
         Assert.Equal(kept, GameObject.Find("RatingScript") != null);
     }
 }
