@@ -166,7 +166,10 @@ namespace UnityEngine
             {
                 if (invoke.Value.Value > time + Due) continue;
                 invokes.Remove(invoke);
-                if (invoke.Key != null) Call(invoke.Key, invoke.Value.Key);
+                if (invoke.Key == null) continue;
+                MethodInfo m = Find(invoke.Key.GetType(), invoke.Value.Key);
+                if (m != null) Call(invoke.Key, m);
+                else Debug.LogError("Trying to Invoke method: " + invoke.Key.GetType().Name + "." + invoke.Value.Key + " couldn't be called.");
             }
             foreach (Object obj in toDestroy.ToArray()) DestroyNow(obj);
             toDestroy.Clear();
@@ -296,7 +299,8 @@ namespace UnityEngine
         // private ones included, as Unity finds it.
         internal static void Send(MonoBehaviour script, string message)
         {
-            if (Find(script.GetType(), message) != null) Call(script, message);
+            MethodInfo m = Find(script.GetType(), message);
+            if (m != null) Call(script, m);
         }
 
         private static MethodInfo Find(Type type, string name)
@@ -309,14 +313,8 @@ namespace UnityEngine
             return null;
         }
 
-        private static void Call(MonoBehaviour script, string name)
+        private static void Call(MonoBehaviour script, MethodInfo m)
         {
-            MethodInfo m = Find(script.GetType(), name);
-            if (m == null)
-            {
-                Debug.LogError("Trying to Invoke method: " + script.GetType().Name + "." + name + " couldn't be called.");
-                return;
-            }
             try
             {
                 m.Invoke(script, null);

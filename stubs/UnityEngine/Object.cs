@@ -241,11 +241,6 @@ namespace UnityEngine
     {
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent
-        {
-            get { return gameObject.parent == null ? null : gameObject.parent.transform; }
-        }
-
         public void SetParent(Transform newParent)
         {
             gameObject.parent = newParent == null ? null : newParent.gameObject;
