@@ -339,8 +339,8 @@ public class RaceUI : MonoBehaviour, IRGKUI{
         TorviMex.Core.LevelProgress levelProgress = Database.RaceInformation.LevelConfig.LevelProgress;
 
         
-        levelProgress.Stars = stars;
-        levelProgress.TimeCompleted = raceTime;
+        levelProgress.Stars = Math.Max(levelProgress.Stars, stars);
+        levelProgress.TimeCompleted = levelProgress.TimeCompleted > 0.0f ? Math.Min(levelProgress.TimeCompleted, raceTime) : raceTime;
         levelProgress.Unlocked = true;
         Database.RaceInformation.LevelConfig.LevelProgress = levelProgress;
         levelConfig.Save();
@@ -353,7 +353,7 @@ public class RaceUI : MonoBehaviour, IRGKUI{
 
         if(levelProgress.Stars > 0)
         {
-            if(levelProgress.Stars > stars)
+            if(levelProgress.Stars < stars)
             {
                 levelProgress.Stars = stars;
             }

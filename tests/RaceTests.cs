@@ -106,6 +106,19 @@ namespace Tests
         }
 
         [Fact]
+        public void AWorseFinishKeepsTheBestStarsAndTime()
+        {
+            Start("Race");
+            Run("wait 4", "set PlayerCar Racer_Detail.RacerStanding 1", Finish, "wait 0.4");
+            Restart();
+            Start("Race");
+            Run("wait 6", "set PlayerCar Racer_Detail.RacerStanding 3", Finish, "wait 0.4");
+            Restart();
+            Assert.Equal(3, Db.Levels[0].LevelProgress.Stars);
+            Assert.InRange(Db.Levels[0].LevelProgress.TimeCompleted, 1f, 1.1f);
+        }
+
+        [Fact]
         public void FourHitsAfterSevenSecondsBustTheWinner()
         {
             Start("Race");
