@@ -92,6 +92,8 @@ public class RatingScript : MonoBehaviour {
 
 	void Awake () {
 
+		// A prompt made by Instance has no CanvasGroup assigned.
+		if (CanvasGroup == null) CanvasGroup = gameObject.AddComponent<CanvasGroup>();
 		if (!IsEnabled) {
 			DestroyRate ();
 		}

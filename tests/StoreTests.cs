@@ -70,6 +70,16 @@ public class StoreTests : GameTest
         Assert.Null(GameObject.Find("RatingScript"));
     }
 
+    [Fact]
+    public void InstanceMakesAWorkingPromptWhereTheSceneHasNone()
+    {
+        Start("Race");
+        RatingScript.LevelsPlayed = 3;
+        RatingScript.Instance.CheckIfCanAskForRate();
+        Run("wait 1.1");
+        Assert.Equal(1, RatingScript.Instance.CanvasGroup.alpha);
+    }
+
     [Theory]
     [InlineData(2, 2, false)]
     [InlineData(3, 0, true)]
