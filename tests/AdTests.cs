@@ -19,17 +19,19 @@ namespace Tests
             return Ads.Log.Count(l => l.StartsWith(kind));
         }
 
-        // Job 1: the Ads object outlives the menu; the summary after the race shows the interstitial.
+        // Job 1: the interstitial preloaded at the start shows as the race loads; the Ads object
+        // outlives the menu and the summary after the race shows the next one.
         [Fact]
-        public void TheSummaryAfterARaceShowsAnInterstitial()
+        public void TheRaceAndItsSummaryShowAnInterstitial()
         {
             Start(Scenes.MenuSceneName);
             Commands.Run("click Play");
             Commands.Run("wait 2.5");
+            Assert.Equal(1, InterstitialsShown());
             Commands.Run("call _RaceManager Race_Manager.SetRaceFinished");
             Commands.Run("wait 1");
             Assert.True(GameObject.Find("Result").activeInHierarchy);
-            Assert.Equal(1, InterstitialsShown());
+            Assert.Equal(2, InterstitialsShown());
         }
 
         [Fact]
@@ -37,10 +39,11 @@ namespace Tests
         {
             Start(Scenes.MenuSceneName);
             Commands.Run("call Ads ShowAd.ShowAdMethod");
+            Assert.Equal(1, InterstitialsShown());
             Commands.Run("wait 0.1");
             Unibiller.CompletePurchase("money_small");
             Commands.Run("call Ads ShowAd.ShowAdMethod");
-            Assert.Equal(0, InterstitialsShown());
+            Assert.Equal(1, InterstitialsShown());
         }
 
         // Job 2

@@ -44,8 +44,8 @@ namespace VELVADOR.NFS{
 			Debug.Log ("Show AD!");
 			if (isEnabled && database.AdsEnabled) {
 				AdmobAd.Instance ().ShowInterstitialAd ();
-				// Clearing the flag lets PreloadAdmob fetch the next interstitial. Later calls
-				// show nothing until SwitchState(true).
+				// PreloadAdmob fetches the next interstitial; later calls show nothing until it
+				// arrives and SwitchState(true).
 				isEnabled = false;
 				PreloadAdmob();
 			}
@@ -53,7 +53,7 @@ namespace VELVADOR.NFS{
 
 		void PreloadAdmob(){
 
-			if(!isEnabled){
+			if(database.AdsEnabled){
 				AdmobAd.Instance ().LoadInterstitialAd (true);
 			}
 		}
