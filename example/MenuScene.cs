@@ -81,7 +81,6 @@ namespace Example
             GameObject houseAdObject = Child("HouseAd", canvas);
             houseAdObject.AddComponent<RawImage>();
             houseadnew houseAd = houseAdObject.AddComponent<houseadnew>();
-            houseAd.startadonce = false;
             houseAd.tempmat = new Material();
             houseAdObject.AddComponent<Button>().onClick.AddListener(houseAd.OnClick);
 

@@ -14,7 +14,7 @@ public class houseadnew : MonoBehaviour
     public int bheight = 166;
     public float bxp = 0.75f;
     public float byp = 0.4f;
-    public bool startadonce = true;
+    public bool startadonce = false;
     public bool destroyads = false;
     private Texture2D bannerimg;
     private string bannerurl;
