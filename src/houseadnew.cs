@@ -75,7 +75,9 @@ public class houseadnew : MonoBehaviour
         Debug.Log(String.Format("bannerUrl: {0}", bannerurl)); 
         WWW www = new WWW(bannerurl+"&givelink=1");
         yield return www;       
-        Application.OpenURL(www.text);
+        Uri link;
+        if (Uri.TryCreate(www.text, UriKind.Absolute, out link) && (link.Scheme == "http" || link.Scheme == "https" || link.Scheme == "market"))
+            Application.OpenURL(www.text);
     }
 
     void OnDestroy()

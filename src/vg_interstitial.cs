@@ -95,7 +95,10 @@ public class vg_interstitial : MonoBehaviour {
     {
         WWW www = new WWW("http://interstitials.example/loadbanner.php?clicked=1&spotid=" + spotid + "&adid=" + adid + "&bid=" + BundleId + "&deviceid=" + SystemInfo.deviceUniqueIdentifier);
         yield return www;
-        Application.OpenURL(blink);
+        // Only a web or store link is opened.
+        Uri link;
+        if (Uri.TryCreate(blink, UriKind.Absolute, out link) && (link.Scheme == "http" || link.Scheme == "https" || link.Scheme == "market"))
+            Application.OpenURL(blink);
         closenow();
     }
     private IEnumerator installcheck()

@@ -106,6 +106,20 @@ namespace Tests
         }
 
         [Fact]
+        public void AnInterstitialLinkThatIsNotAWebOrStoreLinkIsNotOpened()
+        {
+            PlayerPrefs.SetInt("vginstsecondtime", 1);
+            Start(Scenes.MenuSceneName);
+            Commands.Run("wait 0.1");
+            Commands.Run("set Interstitial vg_interstitial.blink ftp://store.example/apps/com.example.rally");
+            Commands.Run("click InterstitialImage");
+            Commands.Run("wait 0.1");
+            Assert.Equal(1, Pings("click"));
+            Assert.DoesNotContain("OpenURL", Output.ToString());
+            Assert.Null(GameObject.Find("Interstitial"));
+        }
+
+        [Fact]
         public void CloseHidesTheInterstitialWithoutAClick()
         {
             PlayerPrefs.SetInt("vginstsecondtime", 1);
