@@ -53,6 +53,7 @@ public class houseadnew : MonoBehaviour
         WWW www = new WWW("http://banners.example/md.request.php?s="+bannerid+"&o=YOUR_CLIENT_ID&rt=android_app&u=Mozilla&o2=null&t=0&connection_type=null&listads=&c.mraid=1&sdk=banner&u_wv=MozillaAndroid");
         yield return www;
         string[] arr = www.text.Split(new string[] { "-vg-" }, StringSplitOptions.None); 
+        if (arr.Length < 3) yield break; // no reply, or no banner in it
         bannerurl=arr[1].ToString();
         
         www = new WWW(arr[2].ToString());

@@ -64,6 +64,7 @@ namespace VELVADOR.NFS
 			yield return www;
 
 			string[] arr = www.text.Split(new string[]{"-vg-"},System.StringSplitOptions.None);
+			if (arr.Length < 3) yield break; // no reply, or no banner in it
 			bannerUrl = arr[1].ToString();
 
 			Debug.Log("BannerUrl: " + bannerUrl);
