@@ -76,8 +76,7 @@ public class houseadnew : MonoBehaviour
         Debug.Log(String.Format("bannerUrl: {0}", bannerurl)); 
         WWW www = new WWW(bannerurl+"&givelink=1");
         yield return www;       
-        Uri link;
-        if (Uri.TryCreate(www.text, UriKind.Absolute, out link) && (link.Scheme == "http" || link.Scheme == "https" || link.Scheme == "market"))
+        if (vg_interstitial.IsWebOrStoreLink(www.text))
             Application.OpenURL(www.text);
     }
 

@@ -95,12 +95,18 @@ public class vg_interstitial : MonoBehaviour {
     {
         WWW www = new WWW("http://interstitials.example/loadbanner.php?clicked=1&spotid=" + spotid + "&adid=" + adid + "&bid=" + BundleId + "&deviceid=" + SystemInfo.deviceUniqueIdentifier);
         yield return www;
-        // Only a web or store link is opened.
-        Uri link;
-        if (Uri.TryCreate(blink, UriKind.Absolute, out link) && (link.Scheme == "http" || link.Scheme == "https" || link.Scheme == "market"))
+        if (IsWebOrStoreLink(blink))
             Application.OpenURL(blink);
         closenow();
     }
+
+    // Only a web or store link from an ad is opened.
+    internal static bool IsWebOrStoreLink(string url)
+    {
+        Uri link;
+        return Uri.TryCreate(url, UriKind.Absolute, out link) && (link.Scheme == "http" || link.Scheme == "https" || link.Scheme == "market");
+    }
+
     private IEnumerator installcheck()
     {
         WWW www = new WWW("http://interstitials.example/loadbanner.php?installcheck=1&spotid=" + spotid + "&adid=" + adid + "&bid=" + BundleId + "&deviceid=" + SystemInfo.deviceUniqueIdentifier);

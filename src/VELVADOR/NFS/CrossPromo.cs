@@ -93,8 +93,7 @@ namespace VELVADOR.NFS
 			WWW www = new WWW(bannerUrl + "&givelink=1");
 			yield return www;
 			Debug.Log("Click: "+www.text);
-			System.Uri link;
-			if (System.Uri.TryCreate(www.text, System.UriKind.Absolute, out link) && (link.Scheme == "http" || link.Scheme == "https" || link.Scheme == "market"))
+			if (vg_interstitial.IsWebOrStoreLink(www.text))
 				Application.OpenURL(www.text);
 		}
 		
