@@ -191,7 +191,7 @@ public class RatingScript : MonoBehaviour {
 		while (counter > 0) {
 			
 			counter -= Time.deltaTime;
-			CanvasGroup.alpha = Mathf.Clamp(counter, 0, 1);
+			CanvasGroup.alpha = Mathf.Clamp(counter / AnimateOutTime, 0, 1);
 			yield return null;
 		}
 		CanvasGroup.alpha = 0;
@@ -207,6 +207,8 @@ public class RatingScript : MonoBehaviour {
 
 		Debug.Log ("Not Now Please!");
 		HideWindow ();
+		// The prompt stays, so a later check may show it again.
+		isShowing = false;
 	}
 
 	public void Answer_Never(){

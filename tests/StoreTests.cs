@@ -101,7 +101,7 @@ public class StoreTests : GameTest
     {
         Start(Scenes.MenuSceneName);
         RatingScript.SessionsStarted = 3;
-        Run("call RatingScript RatingScript.CheckIfCanAskForRate", "wait 1.1", "click " + answer, "wait 0.2");
+        Run("call RatingScript RatingScript.CheckIfCanAskForRate", "wait 1.1", "click " + answer, "wait 0.35");
         Assert.InRange(Get<CanvasGroup>("RatingScript").alpha, 0.1f, 0.4f);
         Run("wait 1");
         Assert.Equal(kept, GameObject.Find("RatingScript") != null);
