@@ -126,8 +126,13 @@ public class vg_interstitial : MonoBehaviour {
         yield return www;
         XmlDocument doc = new XmlDocument();
         doc.XmlResolver = null;
-        doc.LoadXml(www.text);
+        try { doc.LoadXml(www.text); } catch (XmlException) { }
         XmlNodeList bannerinfo = doc.SelectNodes("banner");
+        if (bannerinfo.Count == 0)
+        { // no reply, or no banner in it
+            closenow();
+            yield break;
+        }
         if (bannerinfo[0].SelectSingleNode("packed").InnerText == "zero")
         { // no ads is spot
             StartCoroutine(installcheck());
