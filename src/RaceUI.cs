@@ -451,7 +451,7 @@ public class RaceUI : MonoBehaviour, IRGKUI{
             }
             else
             {
-                RetVal = string.Format("{0:00}.{1:00}", Minutes, Seconds);
+                RetVal = string.Format("{0:00}:{1:00}", Minutes, Seconds);
             }
 
         }

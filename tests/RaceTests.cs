@@ -66,7 +66,7 @@ namespace Tests
             Run("wait 65.5", "set PlayerCar Racer_Detail.RacerStanding 2", "set PlayerCar Rigidbody.velocity 10,0,0", "wait 0.04");
             Assert.Equal("2/4", Text("Standing"));
             Assert.Equal("30 km", Text("Speed"));
-            Assert.Equal("01.02", Text("Time"));
+            Assert.Equal("01:02", Text("Time"));
         }
 
         [Fact]
