@@ -19,7 +19,7 @@ namespace Tests
             return Ads.Log.Count(l => l.StartsWith(kind));
         }
 
-        // Job 1: the interstitial preloaded at the start shows as the race loads; the Ads object
+        // The interstitial preloaded at the start shows as the race loads; the Ads object
         // outlives the menu and the summary after the race shows the next one.
         [Fact]
         public void TheRaceAndItsSummaryShowAnInterstitial()
@@ -46,7 +46,6 @@ namespace Tests
             Assert.Equal(1, InterstitialsShown());
         }
 
-        // Job 2
         [Fact]
         public void CrossPromoShowsItsBannerAndClickOpensTheLink()
         {
@@ -63,7 +62,6 @@ namespace Tests
             Assert.Contains("OpenURL: http://store.example/apps/com.example.rally", Output.ToString());
         }
 
-        // Job 3
         [Fact]
         public void HouseAdShowsItsBannerAndClickOpensTheLink()
         {
@@ -78,7 +76,7 @@ namespace Tests
             Assert.Contains("OpenURL: http://store.example/apps/com.example.drift", Output.ToString());
         }
 
-        // Job 4: the first run checks the install; the next shows the interstitial until clicked.
+        // The first run checks the install; the next shows the interstitial until clicked.
         [Fact]
         public void InterstitialShowsOnTheSecondRunAndClickOpensTheLink()
         {
