@@ -10,7 +10,7 @@ public class QueueItem
 
     private float internalCounter;
 
-    public IEnumerator Something()
+    public IEnumerator Run()
     {
         while (internalCounter < WaitTime)
         {
@@ -30,16 +30,16 @@ public class QueueableTest : MonoBehaviour
 
     public void Start()
     {
-        StartCoroutine(DoStuff());
+        StartCoroutine(RunQueue());
     }
 
-    private IEnumerator DoStuff()
+    private IEnumerator RunQueue()
     {
         foreach (var item in s_list)
         {
             Debug.Log("Item: " + item.Name + " Started!");
             Debug.Log(Time.time);
-            yield return StartCoroutine(item.Something());
+            yield return StartCoroutine(item.Run());
             Debug.Log("Item: " + item.Name + " Ended!");
             Debug.Log(Time.time);
         }

@@ -24,7 +24,7 @@ namespace VELVADOR.UI
         private int cost;
 
 
-        static Dictionary<string, int> dk = new Dictionary<string, int>() 
+        static Dictionary<string, int> upgradeIndexes = new Dictionary<string, int>() 
 			{ 
 				{"Acceleration", 0},{"TopSpeed", 1},{"Brakes", 2},{"Nitro", 3},{"HandBrake", 4},{"Wheels", 5} 
 			};
