@@ -271,7 +271,7 @@ public class RaceUI : MonoBehaviour, IRGKUI{
 
     void CheckResult()
     {
-        RaceLevelConfig level = (RaceLevelConfig)Database.RaceInformation.LevelConfig;
+        RaceLevelConfig level = Database.RaceInformation.LevelConfig;
 
         if(IsBusted)
         {
@@ -292,14 +292,12 @@ public class RaceUI : MonoBehaviour, IRGKUI{
 
     void Busted()
     {
-        SummaryScreen.ResultType type = SummaryScreen.ResultType.Failed;
-
-        SummaryScreen.SetResult(type, 0, -1, true);
+        SummaryScreen.SetResult(SummaryScreen.ResultType.Failed, 0, -1, true);
     }
 
     void CheckResultClassic()
     {
-        int playerStanding = (int)playerDetail.RacerStanding;
+        int playerStanding = playerDetail.RacerStanding;
         float raceTime = playerDetail.RacerTotalTime;
 
         SummaryScreen.ResultType result = SummaryScreen.ResultType.Failed;
@@ -335,7 +333,7 @@ public class RaceUI : MonoBehaviour, IRGKUI{
 
         SummaryScreen.SetResult(result, raceTime, playerStanding, false);
 
-        RaceLevelConfig levelConfig= (RaceLevelConfig)Database.RaceInformation.LevelConfig;
+        RaceLevelConfig levelConfig= Database.RaceInformation.LevelConfig;
         TorviMex.Core.LevelProgress levelProgress = Database.RaceInformation.LevelConfig.LevelProgress;
 
         

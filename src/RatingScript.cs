@@ -68,7 +68,7 @@ public class RatingScript : MonoBehaviour {
 	public bool IsEnabled {
 		set { PlayerPrefs.SetInt (ISENABLED_PREFIX, value ? 1 : 0); }
 		// A missing key reads as 1, so players who have never answered are still asked.
-		get { return PlayerPrefs.GetInt (ISENABLED_PREFIX, 1) == 1 ? true : false; }
+		get { return PlayerPrefs.GetInt (ISENABLED_PREFIX, 1) == 1; }
 	}
 	
 	#endregion

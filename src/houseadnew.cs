@@ -54,17 +54,15 @@ public class houseadnew : MonoBehaviour
         yield return www;
         string[] arr = www.text.Split(new string[] { "-vg-" }, StringSplitOptions.None); 
         if (arr.Length < 3) yield break; // no reply, or no banner in it
-        bannerurl=arr[1].ToString();
+        bannerurl=arr[1];
         
-        www = new WWW(arr[2].ToString());
+        www = new WWW(arr[2]);
         bannerimg = new Texture2D(300, 250, TextureFormat.RGB24, false);
         yield return www;
         www.LoadImageIntoTexture(bannerimg);
         print("start " + Screen.width);
-        float ratioscale = 1;
         newObjectWidth = bwidth;
         newObjectHeight = bheight;
-        Vector3 scale = new Vector3((int)(Screen.width / 800), (int)(Screen.height / 600), 1);
         loadedinfo = true;
         print("loadbanner");
         tempmat.mainTexture = bannerimg;

@@ -65,11 +65,11 @@ namespace VELVADOR.NFS
 
 			string[] arr = www.text.Split(new string[]{"-vg-"},System.StringSplitOptions.None);
 			if (arr.Length < 3) yield break; // no reply, or no banner in it
-			bannerUrl = arr[1].ToString();
+			bannerUrl = arr[1];
 
 			Debug.Log("BannerUrl: " + bannerUrl);
 			
-			www = new WWW(arr[2].ToString());
+			www = new WWW(arr[2]);
 			Debug.Log("WWW: " + www);
 			
 			bannerImg = new Texture2D(bwidth, bheight, TextureFormat.ARGB32, false); // create texture with parameters from cross promo
