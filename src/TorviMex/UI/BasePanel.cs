@@ -78,9 +78,9 @@ namespace TorviMex.UI
             return new SubscribePanelEvent { Panel = this };
         }
 
-        private void Transition(float v, float t)
+        private void Transition(float alpha, float time)
         {
-            LeanTween.alpha(panelContainer.GetComponent<RectTransform>(), v, t);
+            LeanTween.alpha(panelContainer.GetComponent<RectTransform>(), alpha, time);
         }
 
         public virtual void Show()
